@@ -18,6 +18,9 @@ namespace Localizer
             FrmLocalizer frm = new FrmLocalizer();
             Shower shower = new Shower(frm);
             LocalizerController controller = new LocalizerController(frm, model, shower);
+            // Mono's DataGrid ends the current edit when it loses focus and throws without a data
+            // source, which would end the program at the first button click: bind an empty list.
+            frm.LoadDataSource(new System.Collections.ArrayList());
 
             // Any exception that escapes the message loop is shown in a message box before Main
             // returns.
