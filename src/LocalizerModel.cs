@@ -220,6 +220,10 @@ namespace Localizer
 				{
 					p.Kill();
 				}
+				if (p != null)
+				{
+					p.Dispose();
+				}
 			}
 		}
 

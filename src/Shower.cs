@@ -47,10 +47,12 @@ namespace Localizer
 
         public virtual CultureInfo PopupCultureChooser()
         {
-            DlgCultureSelect dlg = new DlgCultureSelect();
-            // Blocks until the dialog closes; the result is null unless Generate was clicked.
-            dlg.ShowDialog(m_parent);
-            return dlg.GetSelectedCulture();
+            using (DlgCultureSelect dlg = new DlgCultureSelect())
+            {
+                // Blocks until the dialog closes; the result is null unless Generate was clicked.
+                dlg.ShowDialog(m_parent);
+                return dlg.GetSelectedCulture();
+            }
         }
 
 		/// <summary>
