@@ -195,7 +195,7 @@ namespace Localizer
 
 		public virtual void CreateSatelliteAssembly(CultureInfo ci)
 		{
-			FileInfo fileinfo = WriteAssemblyFile(ci);
+			FileInfo fileinfo = WriteBatchFile(ci);
 			
 			// Runs the batch file by name from its own folder, so the /embed names inside it
 			// resolve there. A non-zero exit code becomes an exception.
@@ -227,7 +227,7 @@ namespace Localizer
 			}
 		}
 
-		private FileInfo WriteAssemblyFile(CultureInfo ci)
+		private FileInfo WriteBatchFile(CultureInfo ci)
 		{
 			DirectoryInfo dir = new DirectoryInfo(new FileInfo(m_ass.Location).DirectoryName+ "\\"+ ci.Name);
 
