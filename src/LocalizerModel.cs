@@ -132,11 +132,11 @@ namespace Localizer
 			int fileID = m_transDS.Resources[CurrentIndex].reFileID;
 
 			// Sorting by reroRowID keeps each page in the order its rows were added.
-			DataRow[] temp = m_transDS.ResourceRows.Select("reroFileID = " + fileID , "reroRowID ASC");
+			DataRow[] rows = m_transDS.ResourceRows.Select("reroFileID = " + fileID , "reroRowID ASC");
 
 			ArrayList arr = new ArrayList();
 
-			foreach(TranslationDataSet.ResourceRowsRow r in temp)
+			foreach(TranslationDataSet.ResourceRowsRow r in rows)
 			{
 				arr.Add(new RowObject(r.RowsRow));
 			}
@@ -347,11 +347,11 @@ namespace Localizer
 						continue; //not an object file; skip it
 					}
 
-					IDictionaryEnumerator dd = r.GetEnumerator();
-					while (dd.MoveNext())
+					IDictionaryEnumerator enumerator = r.GetEnumerator();
+					while (enumerator.MoveNext())
 					{
-						strKey = dd.Key as String;
-						strValue = dd.Value as String;
+						strKey = enumerator.Key as String;
+						strValue = enumerator.Value as String;
 
                         // Keeps only non-empty string values and skips keys starting ">>" or
                         // ending ".Name". A file with no entry left gets no page and no output
